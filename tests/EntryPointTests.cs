@@ -58,13 +58,13 @@ public class EntryPointTests
         Serilog.Log.Error("Failed {Code}", 2);
         Serilog.Log.Information("Told {Code}", 3);
         Serilog.Log.Warning("Warned {Code}", 4);
-        Serilog.Log.Fatal("Fell {Code}", 5);
+        Serilog.Log.Fatal(new TimeoutException(), "Fell {Code}", 5);
         plugin.Dispose();
 
         Assert.Equal(
-            new[] { "Error+ Failed 1", "Error Failed 2", "Info Told 3", "Warn Warned 4", "Warn Fell 5" },
+            new[] { "Error+ Failed 1", "Error Failed 2", "Info Told 3", "Warn Warned 4", "Error+ Fell 5" },
             log.Lines.Take(5));
-        Assert.IsType<InvalidOperationException>(log.Exception);
+        Assert.IsType<TimeoutException>(log.Exception);
     }
 
     /// <summary>

@@ -21,14 +21,14 @@ namespace Plugin.LogEventSinks
         {
             var message = logEvent.RenderMessage(_formatProvider);
 
-            // The exception is passed on only for Error level.
-            if (logEvent.Level is LogEventLevel.Error && logEvent.Exception is not null)
+            // The exception is passed on only for Error and Fatal levels.
+            if (logEvent.Level is LogEventLevel.Error or LogEventLevel.Fatal && logEvent.Exception is not null)
             {
                 PluginContext.Log.Error(message, logEvent.Exception);
                 return;
             }
 
-            if (logEvent.Level is LogEventLevel.Error)
+            if (logEvent.Level is LogEventLevel.Error or LogEventLevel.Fatal)
             {
                 PluginContext.Log.Error(message);
                 return;
@@ -40,7 +40,7 @@ namespace Plugin.LogEventSinks
                 return;
             }
 
-            // Every other level, including Debug, Verbose and Fatal, is written as a warning.
+            // Every other level, including Debug and Verbose, is written as a warning.
             PluginContext.Log.Warn(message);
         }
     }
